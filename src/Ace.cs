@@ -216,7 +216,7 @@ namespace WindowsFormsApplication10
                     startpos++;
                         }
     
-                    startpos += ace.Height / 8;
+                    startpos += ace.Width / 8;
 
                     for(int j=0;j<ace.Width;j++)
                     {

@@ -75,6 +75,7 @@ namespace WindowsFormsApplication10
                     ibufor += 2;
                     if (pliks.image[m].name[a] == ' ')
                     {
+                        pliks.image[m].name = pliks.image[m].name.Remove(a);
                         break;
                     }
                     a++;
