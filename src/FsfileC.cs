@@ -1,0 +1,249 @@
+using System;
+
+namespace WindowsFormsApplication10
+{
+    /// <summary>
+    /// Binary twin of FsfileX. A block is a 16-bit token, 16-bit flags, a 32-bit length of what
+    /// follows, a label (a length byte and that many UTF-16 characters), then its content. Each
+    /// reader starts at its block's content and returns where that block ends.
+    /// </summary>
+    public static class FsfileC
+    {
+        /// <summary>
+        /// Steps over sibling blocks from ibufor until one holds token, and returns where its
+        /// content begins.
+        /// </summary>
+        public static int szukajsekcjic(int token, byte[] bufor, int ibufor)
+        {
+            while (BitConverter.ToUInt16(bufor, ibufor) != token)
+                ibufor = koniec(bufor, ibufor);
+            return tresc(bufor, ibufor);
+        }
+        public static int odczytajpunktyc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.tpoints.points = odczytajwektory(bufor, ref ibufor, 3);
+            return ibufor;
+        }
+        public static int odczytajuvpunktyc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.tpoints.uv_points = odczytajwektory(bufor, ref ibufor, 2);
+            return ibufor;
+        }
+        public static int odczytajnormalnec(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.tpoints.normals = odczytajwektory(bufor, ref ibufor, 3);
+            return ibufor;
+        }
+        public static int odczytajmatricesc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.iloscm = BitConverter.ToInt32(bufor, ibufor);
+            pliks.macierz = new Fsfile.matrt[pliks.iloscm + 1];
+            ibufor += 4;
+            for (int m = 0; m < pliks.iloscm; m++)
+            {
+                pliks.macierz[m] = new Fsfile.matrt();
+                for (int a = 0; a < 12; a++)
+                {
+                    pliks.macierz[m].param[a] = BitConverter.ToSingle(bufor, tresc(bufor, ibufor) + 4 * a);
+                }
+                ibufor = koniec(bufor, ibufor);
+            }
+            return ibufor;
+        }
+        public static int odczytajimagesc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.ilosci = BitConverter.ToInt32(bufor, ibufor);
+            pliks.image = new Fsfile.imgs[pliks.ilosci + 1];
+            ibufor += 4;
+            for (int m = 0; m < pliks.ilosci; m++)
+            {
+                int t = tresc(bufor, ibufor);
+                pliks.image[m] = new Fsfile.imgs();
+                pliks.image[m].name = System.Text.Encoding.Unicode.GetString(bufor, t + 2, 2 * BitConverter.ToUInt16(bufor, t));
+                ibufor = koniec(bufor, ibufor);
+            }
+            return ibufor;
+        }
+        public static int odczytajtexturesc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.ilosct = BitConverter.ToInt32(bufor, ibufor);
+            pliks.texture = new Fsfile.text[pliks.ilosct];
+            ibufor += 4;
+            for (int m = 0; m < pliks.ilosct; m++)
+            {
+                int t = tresc(bufor, ibufor);
+                pliks.texture[m] = new Fsfile.text();
+                pliks.texture[m].image = BitConverter.ToInt32(bufor, t);
+                pliks.texture[m].arg1 = BitConverter.ToInt32(bufor, t + 4);
+                pliks.texture[m].arg2 = (int)BitConverter.ToSingle(bufor, t + 8);
+                pliks.texture[m].arg3 = BitConverter.ToInt32(bufor, t + 12);
+                ibufor = koniec(bufor, ibufor);
+            }
+            return ibufor;
+        }
+        public static int odczytajvtx_statesc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.iloscv = BitConverter.ToInt32(bufor, ibufor);
+            pliks.vtxstate = new Fsfile.vtxs[pliks.iloscv];
+            ibufor += 4;
+            for (int v = 0; v < pliks.iloscv; v++)
+            {
+                int t = tresc(bufor, ibufor);
+                pliks.vtxstate[v] = new Fsfile.vtxs();
+                pliks.vtxstate[v].arg1 = BitConverter.ToInt32(bufor, t);
+                pliks.vtxstate[v].matrix = BitConverter.ToInt32(bufor, t + 4);
+                pliks.vtxstate[v].arg2 = BitConverter.ToInt32(bufor, t + 8);
+                pliks.vtxstate[v].arg3 = BitConverter.ToInt32(bufor, t + 12);
+                pliks.vtxstate[v].arg4 = 0;
+                ibufor = koniec(bufor, ibufor);
+            }
+            return ibufor;
+        }
+        /// <summary>
+        /// arg3 is the tex_idxs count and arg4 its first texture index.
+        /// </summary>
+        public static int odczytajprim_statesc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            pliks.iloscps = BitConverter.ToInt32(bufor, ibufor);
+            pliks.primstate = new Fsfile.primst[pliks.iloscps];
+            ibufor += 4;
+            for (int p = 0; p < pliks.iloscps; p++)
+            {
+                int t = tresc(bufor, ibufor);
+                pliks.primstate[p] = new Fsfile.primst();
+                pliks.primstate[p].arg1 = BitConverter.ToInt32(bufor, t);
+                pliks.primstate[p].arg2 = BitConverter.ToInt32(bufor, t + 4);
+                int idxs = tresc(bufor, t + 8);
+                pliks.primstate[p].arg3 = BitConverter.ToInt32(bufor, idxs);
+                if (pliks.primstate[p].arg3 > 0)
+                    pliks.primstate[p].arg4 = BitConverter.ToInt32(bufor, idxs + 4);
+                t = koniec(bufor, t + 8);
+                pliks.primstate[p].arg5 = (int)BitConverter.ToSingle(bufor, t);
+                pliks.primstate[p].vtx_state = BitConverter.ToInt32(bufor, t + 4);
+                pliks.primstate[p].arg6 = BitConverter.ToInt32(bufor, t + 8);
+                pliks.primstate[p].arg7 = BitConverter.ToInt32(bufor, t + 12);
+                pliks.primstate[p].arg8 = BitConverter.ToInt32(bufor, t + 16);
+                ibufor = koniec(bufor, ibufor);
+            }
+            return ibufor;
+        }
+        /// <summary>
+        /// Reads the first lod_control. As in FsfileX, a part is made for each indexed_trilist,
+        /// with the prim_state_idx last seen, and its vertices are stored in reverse order.
+        /// </summary>
+        public static int odczytajloddc(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            int ilosc = BitConverter.ToInt32(bufor, ibufor);
+            ibufor += 4;
+            int poziomy = szukajsekcjic(36, bufor, tresc(bufor, ibufor));
+            pliks.iloscd = BitConverter.ToInt32(bufor, poziomy);
+            pliks.distancelevel = new Fsfile.dist[pliks.iloscd];
+            poziomy += 4;
+            for (int k = 0; k < pliks.iloscd; k++)
+            {
+                Fsfile.dist poziom = pliks.distancelevel[k] = new Fsfile.dist();
+                int t = tresc(bufor, poziomy);
+                int h = szukajsekcjic(67, bufor, szukajsekcjic(34, bufor, t));
+                poziom.ilosch = BitConverter.ToInt32(bufor, h);
+                poziom.hierarchia = new int[poziom.ilosch + 1];
+                for (int j = 0; j < poziom.ilosch; j++)
+                    poziom.hierarchia[j] = BitConverter.ToInt32(bufor, h + 4 + 4 * j);
+                int s = szukajsekcjic(38, bufor, t);
+                poziom.iloscs = BitConverter.ToInt32(bufor, s);
+                poziom.subobiekty = new Fsfile.sub[poziom.iloscs + 1];
+                s += 4;
+                for (int j = 0; j < poziom.iloscs; j++)
+                {
+                    poziom.subobiekty[j] = odczytajsubobiekt(bufor, tresc(bufor, s), pliks);
+                    s = koniec(bufor, s);
+                }
+                poziomy = koniec(bufor, poziomy);
+            }
+            for (int i = 0; i < ilosc; i++)
+                ibufor = koniec(bufor, ibufor);
+            return ibufor;
+        }
+        private static Fsfile.sub odczytajsubobiekt(byte[] bufor, int ibufor, Fsfile pliks)
+        {
+            Fsfile.sub sub = new Fsfile.sub();
+            int v = szukajsekcjic(50, bufor, ibufor);
+            int[] punkt = new int[BitConverter.ToInt32(bufor, v)];
+            int[] normalna = new int[punkt.Length];
+            int[] uvpunkt = new int[punkt.Length];
+            v += 4;
+            for (int p = 0; p < punkt.Length; p++)
+            {
+                int t = tresc(bufor, v);
+                punkt[p] = BitConverter.ToInt32(bufor, t + 4);
+                normalna[p] = BitConverter.ToInt32(bufor, t + 8);
+                uvpunkt[p] = BitConverter.ToInt32(bufor, tresc(bufor, t + 20) + 4);
+                v = koniec(bufor, v);
+            }
+            int pr = szukajsekcjic(53, bufor, ibufor);
+            int m = BitConverter.ToInt32(bufor, pr);
+            sub.czesci = new Fsfile.czes[m + 1];
+            pr += 4;
+            int w1 = 0;
+            for (int p = 0; p < m; p++)
+            {
+                int t = tresc(bufor, pr);
+                if (BitConverter.ToUInt16(bufor, pr) == 56)
+                    w1 = BitConverter.ToInt32(bufor, t);
+                else if (BitConverter.ToUInt16(bufor, pr) == 60)
+                {
+                    Fsfile.czes czesc = sub.czesci[sub.iloscc++] = new Fsfile.czes();
+                    czesc.prim_state_idx = w1;
+                    int idx = szukajsekcjic(63, bufor, t);
+                    czesc.iloscv = BitConverter.ToInt32(bufor, idx);
+                    czesc.wierzcholki = new Fsfile.wie[czesc.iloscv];
+                    for (int o = czesc.iloscv - 1; o >= 0; o--)
+                    {
+                        idx += 4;
+                        int w = BitConverter.ToInt32(bufor, idx);
+                        Fsfile.fpoint pt = pliks.tpoints.points[punkt[w]];
+                        Fsfile.fpoint n = pliks.tpoints.normals[normalna[w]];
+                        Fsfile.fpoint uv = pliks.tpoints.uv_points[uvpunkt[w]];
+                        czesc.wierzcholki[o].vx = pt.x;
+                        czesc.wierzcholki[o].vy = pt.y;
+                        czesc.wierzcholki[o].vz = pt.z;
+                        czesc.wierzcholki[o].nx = n.x;
+                        czesc.wierzcholki[o].ny = n.y;
+                        czesc.wierzcholki[o].nz = n.z;
+                        czesc.wierzcholki[o].tx = uv.x;
+                        czesc.wierzcholki[o].ty = uv.y;
+                    }
+                }
+                pr = koniec(bufor, pr);
+            }
+            return sub;
+        }
+        /// <summary>
+        /// A list of count blocks of wymiar floats each, sized as FsfileX sizes it.
+        /// </summary>
+        private static Fsfile.fpoint[] odczytajwektory(byte[] bufor, ref int ibufor, int wymiar)
+        {
+            int iloscp = BitConverter.ToInt32(bufor, ibufor);
+            Fsfile.fpoint[] punkty = new Fsfile.fpoint[iloscp + 1];
+            ibufor += 4;
+            for (int p = 0; p < iloscp; p++)
+            {
+                int t = tresc(bufor, ibufor);
+                punkty[p] = new Fsfile.fpoint();
+                punkty[p].x = BitConverter.ToSingle(bufor, t);
+                punkty[p].y = BitConverter.ToSingle(bufor, t + 4);
+                if (wymiar == 3)
+                    punkty[p].z = BitConverter.ToSingle(bufor, t + 8);
+                ibufor = koniec(bufor, ibufor);
+            }
+            return punkty;
+        }
+        private static int tresc(byte[] bufor, int blok)
+        {
+            return blok + 9 + 2 * bufor[blok + 8];
+        }
+        private static int koniec(byte[] bufor, int blok)
+        {
+            return blok + 8 + BitConverter.ToInt32(bufor, blok + 4);
+        }
+    }
+}
