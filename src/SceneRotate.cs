@@ -66,14 +66,14 @@ namespace WindowsFormsApplication10
         {
             return new Vector3(0, 1, 0);
         }
-        public void moveForward() { }
-        public void moveBackward() { }
-        public void moveLeft() { }
-        public void moveRight() { }
-        public void moveUp() { }
-        public void moveDown() { }
-        public void patrzX(float f) {kato =kato + f;}
-        public void patrzY(float f) { katov = katov+f; }
+        public virtual void moveForward() { }
+        public virtual void moveBackward() { }
+        public virtual void moveLeft() { }
+        public virtual void moveRight() { }
+        public virtual void moveUp() { }
+        public virtual void moveDown() { }
+        public virtual void patrzX(float f) {kato =kato + f;}
+        public virtual void patrzY(float f) { katov = katov+f; }
 
         public override void SetupViewport(int cx, int cy)
         {
