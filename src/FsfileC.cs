@@ -36,66 +36,57 @@ namespace WindowsFormsApplication10
         }
         public static int odczytajmatricesc(byte[] bufor, int ibufor, Fsfile pliks)
         {
-            pliks.iloscm = BitConverter.ToInt32(bufor, ibufor);
+            int[] t = lista(bufor, ref ibufor);
+            pliks.iloscm = t.Length;
             pliks.macierz = new Fsfile.matrt[pliks.iloscm + 1];
-            ibufor += 4;
             for (int m = 0; m < pliks.iloscm; m++)
             {
                 pliks.macierz[m] = new Fsfile.matrt();
                 for (int a = 0; a < 12; a++)
-                {
-                    pliks.macierz[m].param[a] = BitConverter.ToSingle(bufor, tresc(bufor, ibufor) + 4 * a);
-                }
-                ibufor = koniec(bufor, ibufor);
+                    pliks.macierz[m].param[a] = BitConverter.ToSingle(bufor, t[m] + 4 * a);
             }
             return ibufor;
         }
         public static int odczytajimagesc(byte[] bufor, int ibufor, Fsfile pliks)
         {
-            pliks.ilosci = BitConverter.ToInt32(bufor, ibufor);
+            int[] t = lista(bufor, ref ibufor);
+            pliks.ilosci = t.Length;
             pliks.image = new Fsfile.imgs[pliks.ilosci + 1];
-            ibufor += 4;
             for (int m = 0; m < pliks.ilosci; m++)
             {
-                int t = tresc(bufor, ibufor);
                 pliks.image[m] = new Fsfile.imgs();
-                pliks.image[m].name = System.Text.Encoding.Unicode.GetString(bufor, t + 2, 2 * BitConverter.ToUInt16(bufor, t));
-                ibufor = koniec(bufor, ibufor);
+                pliks.image[m].name = System.Text.Encoding.Unicode.GetString(bufor, t[m] + 2, 2 * BitConverter.ToUInt16(bufor, t[m]));
             }
             return ibufor;
         }
         public static int odczytajtexturesc(byte[] bufor, int ibufor, Fsfile pliks)
         {
-            pliks.ilosct = BitConverter.ToInt32(bufor, ibufor);
+            int[] t = lista(bufor, ref ibufor);
+            pliks.ilosct = t.Length;
             pliks.texture = new Fsfile.text[pliks.ilosct];
-            ibufor += 4;
             for (int m = 0; m < pliks.ilosct; m++)
             {
-                int t = tresc(bufor, ibufor);
                 pliks.texture[m] = new Fsfile.text();
-                pliks.texture[m].image = BitConverter.ToInt32(bufor, t);
-                pliks.texture[m].arg1 = BitConverter.ToInt32(bufor, t + 4);
-                pliks.texture[m].arg2 = (int)BitConverter.ToSingle(bufor, t + 8);
-                pliks.texture[m].arg3 = BitConverter.ToInt32(bufor, t + 12);
-                ibufor = koniec(bufor, ibufor);
+                pliks.texture[m].image = BitConverter.ToInt32(bufor, t[m]);
+                pliks.texture[m].arg1 = BitConverter.ToInt32(bufor, t[m] + 4);
+                pliks.texture[m].arg2 = (int)BitConverter.ToSingle(bufor, t[m] + 8);
+                pliks.texture[m].arg3 = BitConverter.ToInt32(bufor, t[m] + 12);
             }
             return ibufor;
         }
         public static int odczytajvtx_statesc(byte[] bufor, int ibufor, Fsfile pliks)
         {
-            pliks.iloscv = BitConverter.ToInt32(bufor, ibufor);
+            int[] t = lista(bufor, ref ibufor);
+            pliks.iloscv = t.Length;
             pliks.vtxstate = new Fsfile.vtxs[pliks.iloscv];
-            ibufor += 4;
             for (int v = 0; v < pliks.iloscv; v++)
             {
-                int t = tresc(bufor, ibufor);
                 pliks.vtxstate[v] = new Fsfile.vtxs();
-                pliks.vtxstate[v].arg1 = BitConverter.ToInt32(bufor, t);
-                pliks.vtxstate[v].matrix = BitConverter.ToInt32(bufor, t + 4);
-                pliks.vtxstate[v].arg2 = BitConverter.ToInt32(bufor, t + 8);
-                pliks.vtxstate[v].arg3 = BitConverter.ToInt32(bufor, t + 12);
+                pliks.vtxstate[v].arg1 = BitConverter.ToInt32(bufor, t[v]);
+                pliks.vtxstate[v].matrix = BitConverter.ToInt32(bufor, t[v] + 4);
+                pliks.vtxstate[v].arg2 = BitConverter.ToInt32(bufor, t[v] + 8);
+                pliks.vtxstate[v].arg3 = BitConverter.ToInt32(bufor, t[v] + 12);
                 pliks.vtxstate[v].arg4 = 0;
-                ibufor = koniec(bufor, ibufor);
             }
             return ibufor;
         }
@@ -104,26 +95,24 @@ namespace WindowsFormsApplication10
         /// </summary>
         public static int odczytajprim_statesc(byte[] bufor, int ibufor, Fsfile pliks)
         {
-            pliks.iloscps = BitConverter.ToInt32(bufor, ibufor);
+            int[] t = lista(bufor, ref ibufor);
+            pliks.iloscps = t.Length;
             pliks.primstate = new Fsfile.primst[pliks.iloscps];
-            ibufor += 4;
             for (int p = 0; p < pliks.iloscps; p++)
             {
-                int t = tresc(bufor, ibufor);
                 pliks.primstate[p] = new Fsfile.primst();
-                pliks.primstate[p].arg1 = BitConverter.ToInt32(bufor, t);
-                pliks.primstate[p].arg2 = BitConverter.ToInt32(bufor, t + 4);
-                int idxs = tresc(bufor, t + 8);
+                pliks.primstate[p].arg1 = BitConverter.ToInt32(bufor, t[p]);
+                pliks.primstate[p].arg2 = BitConverter.ToInt32(bufor, t[p] + 4);
+                int idxs = tresc(bufor, t[p] + 8);
                 pliks.primstate[p].arg3 = BitConverter.ToInt32(bufor, idxs);
                 if (pliks.primstate[p].arg3 > 0)
                     pliks.primstate[p].arg4 = BitConverter.ToInt32(bufor, idxs + 4);
-                t = koniec(bufor, t + 8);
-                pliks.primstate[p].arg5 = (int)BitConverter.ToSingle(bufor, t);
-                pliks.primstate[p].vtx_state = BitConverter.ToInt32(bufor, t + 4);
-                pliks.primstate[p].arg6 = BitConverter.ToInt32(bufor, t + 8);
-                pliks.primstate[p].arg7 = BitConverter.ToInt32(bufor, t + 12);
-                pliks.primstate[p].arg8 = BitConverter.ToInt32(bufor, t + 16);
-                ibufor = koniec(bufor, ibufor);
+                int r = koniec(bufor, t[p] + 8);
+                pliks.primstate[p].arg5 = (int)BitConverter.ToSingle(bufor, r);
+                pliks.primstate[p].vtx_state = BitConverter.ToInt32(bufor, r + 4);
+                pliks.primstate[p].arg6 = BitConverter.ToInt32(bufor, r + 8);
+                pliks.primstate[p].arg7 = BitConverter.ToInt32(bufor, r + 12);
+                pliks.primstate[p].arg8 = BitConverter.ToInt32(bufor, r + 16);
             }
             return ibufor;
         }
@@ -133,87 +122,67 @@ namespace WindowsFormsApplication10
         /// </summary>
         public static int odczytajloddc(byte[] bufor, int ibufor, Fsfile pliks)
         {
-            int ilosc = BitConverter.ToInt32(bufor, ibufor);
-            ibufor += 4;
-            int poziomy = szukajsekcjic(36, bufor, tresc(bufor, ibufor));
-            pliks.iloscd = BitConverter.ToInt32(bufor, poziomy);
+            int[] lody = lista(bufor, ref ibufor);
+            int poziomy = szukajsekcjic(36, bufor, lody[0]);
+            int[] t = lista(bufor, ref poziomy);
+            pliks.iloscd = t.Length;
             pliks.distancelevel = new Fsfile.dist[pliks.iloscd];
-            poziomy += 4;
             for (int k = 0; k < pliks.iloscd; k++)
             {
                 Fsfile.dist poziom = pliks.distancelevel[k] = new Fsfile.dist();
-                int t = tresc(bufor, poziomy);
-                int h = szukajsekcjic(67, bufor, szukajsekcjic(34, bufor, t));
+                int h = szukajsekcjic(67, bufor, szukajsekcjic(34, bufor, t[k]));
                 poziom.ilosch = BitConverter.ToInt32(bufor, h);
                 poziom.hierarchia = new int[poziom.ilosch + 1];
                 for (int j = 0; j < poziom.ilosch; j++)
                     poziom.hierarchia[j] = BitConverter.ToInt32(bufor, h + 4 + 4 * j);
-                int s = szukajsekcjic(38, bufor, t);
-                poziom.iloscs = BitConverter.ToInt32(bufor, s);
+                int s = szukajsekcjic(38, bufor, t[k]);
+                int[] sub = lista(bufor, ref s);
+                poziom.iloscs = sub.Length;
                 poziom.subobiekty = new Fsfile.sub[poziom.iloscs + 1];
-                s += 4;
                 for (int j = 0; j < poziom.iloscs; j++)
-                {
-                    poziom.subobiekty[j] = odczytajsubobiekt(bufor, tresc(bufor, s), pliks);
-                    s = koniec(bufor, s);
-                }
-                poziomy = koniec(bufor, poziomy);
+                    poziom.subobiekty[j] = odczytajsubobiekt(bufor, sub[j], pliks);
             }
-            for (int i = 0; i < ilosc; i++)
-                ibufor = koniec(bufor, ibufor);
             return ibufor;
         }
         private static Fsfile.sub odczytajsubobiekt(byte[] bufor, int ibufor, Fsfile pliks)
         {
             Fsfile.sub sub = new Fsfile.sub();
             int v = szukajsekcjic(50, bufor, ibufor);
-            int[] punkt = new int[BitConverter.ToInt32(bufor, v)];
-            int[] normalna = new int[punkt.Length];
-            int[] uvpunkt = new int[punkt.Length];
-            v += 4;
-            for (int p = 0; p < punkt.Length; p++)
-            {
-                int t = tresc(bufor, v);
-                punkt[p] = BitConverter.ToInt32(bufor, t + 4);
-                normalna[p] = BitConverter.ToInt32(bufor, t + 8);
-                uvpunkt[p] = BitConverter.ToInt32(bufor, tresc(bufor, t + 20) + 4);
-                v = koniec(bufor, v);
-            }
+            int[] wierzcholki = lista(bufor, ref v);
             int pr = szukajsekcjic(53, bufor, ibufor);
             int m = BitConverter.ToInt32(bufor, pr);
             sub.czesci = new Fsfile.czes[m + 1];
-            pr += 4;
             int w1 = 0;
-            for (int p = 0; p < m; p++)
+            pr += 4;
+            for (int p = 0; p < m; p++, pr = koniec(bufor, pr))
             {
+                int token = BitConverter.ToUInt16(bufor, pr);
                 int t = tresc(bufor, pr);
-                if (BitConverter.ToUInt16(bufor, pr) == 56)
+                if (token == 56)
                     w1 = BitConverter.ToInt32(bufor, t);
-                else if (BitConverter.ToUInt16(bufor, pr) == 60)
+                if (token != 60)
+                    continue;
+                Fsfile.czes czesc = sub.czesci[sub.iloscc++] = new Fsfile.czes();
+                czesc.prim_state_idx = w1;
+                int idx = szukajsekcjic(63, bufor, t);
+                czesc.iloscv = BitConverter.ToInt32(bufor, idx);
+                czesc.wierzcholki = new Fsfile.wie[czesc.iloscv];
+                for (int o = czesc.iloscv - 1; o >= 0; o--)
                 {
-                    Fsfile.czes czesc = sub.czesci[sub.iloscc++] = new Fsfile.czes();
-                    czesc.prim_state_idx = w1;
-                    int idx = szukajsekcjic(63, bufor, t);
-                    czesc.iloscv = BitConverter.ToInt32(bufor, idx);
-                    czesc.wierzcholki = new Fsfile.wie[czesc.iloscv];
-                    for (int o = czesc.iloscv - 1; o >= 0; o--)
-                    {
-                        idx += 4;
-                        int w = BitConverter.ToInt32(bufor, idx);
-                        Fsfile.fpoint pt = pliks.tpoints.points[punkt[w]];
-                        Fsfile.fpoint n = pliks.tpoints.normals[normalna[w]];
-                        Fsfile.fpoint uv = pliks.tpoints.uv_points[uvpunkt[w]];
-                        czesc.wierzcholki[o].vx = pt.x;
-                        czesc.wierzcholki[o].vy = pt.y;
-                        czesc.wierzcholki[o].vz = pt.z;
-                        czesc.wierzcholki[o].nx = n.x;
-                        czesc.wierzcholki[o].ny = n.y;
-                        czesc.wierzcholki[o].nz = n.z;
-                        czesc.wierzcholki[o].tx = uv.x;
-                        czesc.wierzcholki[o].ty = uv.y;
-                    }
+                    idx += 4;
+                    int w = wierzcholki[BitConverter.ToInt32(bufor, idx)];
+                    Fsfile.fpoint pt = pliks.tpoints.points[BitConverter.ToInt32(bufor, w + 4)];
+                    Fsfile.fpoint n = pliks.tpoints.normals[BitConverter.ToInt32(bufor, w + 8)];
+                    Fsfile.fpoint uv = pliks.tpoints.uv_points[BitConverter.ToInt32(bufor, tresc(bufor, w + 20) + 4)];
+                    czesc.wierzcholki[o].vx = pt.x;
+                    czesc.wierzcholki[o].vy = pt.y;
+                    czesc.wierzcholki[o].vz = pt.z;
+                    czesc.wierzcholki[o].nx = n.x;
+                    czesc.wierzcholki[o].ny = n.y;
+                    czesc.wierzcholki[o].nz = n.z;
+                    czesc.wierzcholki[o].tx = uv.x;
+                    czesc.wierzcholki[o].ty = uv.y;
                 }
-                pr = koniec(bufor, pr);
             }
             return sub;
         }
@@ -222,20 +191,32 @@ namespace WindowsFormsApplication10
         /// </summary>
         private static Fsfile.fpoint[] odczytajwektory(byte[] bufor, ref int ibufor, int wymiar)
         {
-            int iloscp = BitConverter.ToInt32(bufor, ibufor);
-            Fsfile.fpoint[] punkty = new Fsfile.fpoint[iloscp + 1];
-            ibufor += 4;
-            for (int p = 0; p < iloscp; p++)
+            int[] t = lista(bufor, ref ibufor);
+            Fsfile.fpoint[] punkty = new Fsfile.fpoint[t.Length + 1];
+            for (int p = 0; p < t.Length; p++)
             {
-                int t = tresc(bufor, ibufor);
                 punkty[p] = new Fsfile.fpoint();
-                punkty[p].x = BitConverter.ToSingle(bufor, t);
-                punkty[p].y = BitConverter.ToSingle(bufor, t + 4);
+                punkty[p].x = BitConverter.ToSingle(bufor, t[p]);
+                punkty[p].y = BitConverter.ToSingle(bufor, t[p] + 4);
                 if (wymiar == 3)
-                    punkty[p].z = BitConverter.ToSingle(bufor, t + 8);
-                ibufor = koniec(bufor, ibufor);
+                    punkty[p].z = BitConverter.ToSingle(bufor, t[p] + 8);
             }
             return punkty;
+        }
+        /// <summary>
+        /// A list's content is a 32-bit count and that many blocks. Returns where each block's
+        /// content begins, and moves ibufor past the last one.
+        /// </summary>
+        private static int[] lista(byte[] bufor, ref int ibufor)
+        {
+            int[] tresci = new int[BitConverter.ToInt32(bufor, ibufor)];
+            ibufor += 4;
+            for (int i = 0; i < tresci.Length; i++)
+            {
+                tresci[i] = tresc(bufor, ibufor);
+                ibufor = koniec(bufor, ibufor);
+            }
+            return tresci;
         }
         private static int tresc(byte[] bufor, int blok)
         {
