@@ -37,7 +37,8 @@ namespace WindowsFormsApplication10.Tests
             MemoryStream plik = new MemoryStream();
             plik.Write(Encoding.ASCII.GetBytes("SIMISA@F"), 0, 8);
             plik.Write(BitConverter.GetBytes(tresc.Length), 0, 4);
-            plik.Write(Encoding.ASCII.GetBytes("@@@@\x78\x9c"), 0, 6);
+            plik.Write(Encoding.ASCII.GetBytes("@@@@"), 0, 4);
+            plik.Write(new byte[] { 0x78, 0x9C }, 0, 2);
             using (DeflateStream d = new DeflateStream(plik, CompressionMode.Compress, true))
                 d.Write(tresc, 0, tresc.Length);
             uint a = 1, b = 0;
