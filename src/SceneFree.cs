@@ -14,7 +14,6 @@ namespace WindowsFormsApplication10
         /// </summary>
         public float kierunek = 3.14f;
         public float kierunekv = 0.0f;
-        public float krok = 1.0f;
 
         public SceneFree(string name) : base(name)
         {
@@ -35,7 +34,7 @@ namespace WindowsFormsApplication10
             return Vector3.Normalize(Vector3.Cross(getUp(), przod()));
         }
         /// <summary>
-        /// Moves the eye, and the target with it, by o.
+        /// Moves the eye, and the target with it, by o; each key moves it one unit.
         /// </summary>
         private void przesun(Vector3 o)
         {
@@ -43,12 +42,12 @@ namespace WindowsFormsApplication10
             aktwy += o.Y;
             aktwz += o.Z;
         }
-        public override void moveForward() { przesun(przod() * krok); }
-        public override void moveBackward() { przesun(-przod() * krok); }
-        public override void moveLeft() { przesun(lewo() * krok); }
-        public override void moveRight() { przesun(-lewo() * krok); }
-        public override void moveUp() { przesun(getUp() * krok); }
-        public override void moveDown() { przesun(-getUp() * krok); }
+        public override void moveForward() { przesun(przod()); }
+        public override void moveBackward() { przesun(-przod()); }
+        public override void moveLeft() { przesun(lewo()); }
+        public override void moveRight() { przesun(-lewo()); }
+        public override void moveUp() { przesun(getUp()); }
+        public override void moveDown() { przesun(-getUp()); }
         public override void patrzX(float f) { kierunek += f * (float)Math.PI / 180; }
         public override void patrzY(float f) { kierunekv += f * (float)Math.PI / 180; }
     }

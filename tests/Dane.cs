@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -166,10 +165,13 @@ namespace WindowsFormsApplication10.Tests
             {
                 for (int c = 0; c < 3; c++)
                     for (int x = 0; x < w; x++) wiersze.Add(rgba(x, y)[c]);
-                byte[] maska = new byte[w / 8];
-                for (int x = 0; kanaly >= 4 && x < w; x++)
-                    if (rgba(x, y)[3] > 127) maska[x / 8] |= (byte)(0x80 >> (x % 8));
-                wiersze.AddRange(maska.Take(kanaly >= 4 ? maska.Length : 0));
+                if (kanaly >= 4)
+                {
+                    byte[] maska = new byte[w / 8];
+                    for (int x = 0; x < w; x++)
+                        if (rgba(x, y)[3] > 127) maska[x / 8] |= (byte)(0x80 >> (x % 8));
+                    wiersze.AddRange(maska);
+                }
                 for (int x = 0; kanaly == 5 && x < w; x++) wiersze.Add(rgba(x, y)[3]);
             }
             int tablica = h;
