@@ -531,7 +531,7 @@ namespace WindowsFormsApplication10
             int i;
 
             string szukac = null;
-            for (i = 0; i < ilosct; i++)
+            for (i = 0; i < ilosci; i++)
             {
                 szukac = sciezka + image[i].name;
                 try 
@@ -735,7 +735,7 @@ namespace WindowsFormsApplication10
             if (!(loaded == 1)) return;
             int i;
             string szukac = null;
-            for (i = 0; i < ilosct; i++)
+            for (i = 0; i < ilosci; i++)
             {
                 // Image names must contain a dot; without one LastIndexOf returns -1 and Substring
                 // throws. The material is named after the image with its extension replaced by

@@ -62,6 +62,24 @@ namespace WindowsFormsApplication10.Tests
         }
 
         [Fact]
+        public void MoreImagesThanTexturesLoadAndExportEveryImage()
+        {
+            // Images c, a, b and two textures, of images 0 and 2: prim state PB draws b.ace.
+            string folder = FolderZKsztaltem();
+            File.Copy(Path.Combine(folder, "a.ace"), Path.Combine(folder, "c.ace"));
+            Dane.Tekst(Path.Combine(folder, "m.s"), Dane.KsztaltTekst("a.ace", "b.ace")
+                .Replace("images ( 2", "images ( 3 image ( c.ace )").Replace("texture ( 1 0", "texture ( 2 0"));
+
+            Fsfile pliks = Zaladuj(folder, "m.s");
+            string wynik = Dane.NowyFolder();
+            new Fobjfile().exportAsObj(pliks, wynik, false);
+
+            Assert.Equal(new[] { 0, 1, 2 }, new[] { pliks.image[0].tex, pliks.image[1].tex, pliks.image[2].tex });
+            Assert.Equal(8, TexLib.textures[pliks.image[2].tex].width);
+            Assert.Contains("newmtl \"b.ace\"", File.ReadAllText(Path.Combine(wynik, "m.mtl")));
+        }
+
+        [Fact]
         public void WagonRegistersItsShapeAndFreightAndReadsSize()
         {
             string folder = FolderZKsztaltem();
