@@ -196,10 +196,10 @@ namespace WindowsFormsApplication10
             int w = glControl1.Width;
             int h = glControl1.Height;
 
+            aktualnyscn = sceny[listBox1.SelectedIndex];
             // Skipped until the GL control has loaded, since the timer starts there.
             if(renderTimer.Enabled)
             aktualnyscn.SetupViewport(w, h);
-            aktualnyscn = sceny[listBox1.SelectedIndex];
         }
 
         
