@@ -145,7 +145,7 @@ namespace WindowsFormsApplication10
             int i, j, kp, n, w1, m, k, w4, o, p;
             int licz = 0;
             int r, w2, w;
-            fvertex[] wierzin = new fvertex[50000];
+            fvertex[] wierzin;
 
             i = 0;
             sekcja = "lod_control";
@@ -186,21 +186,22 @@ namespace WindowsFormsApplication10
                     ibufor = FparseXML.szukajsekcji(sekcja, bufor, ibufor);
                     w4 = (int)FparseXML.parsujr(bufor, ref ibufor);
                     kp = w4;
+                    wierzin = new fvertex[kp];
                     for (p = 0; p < kp; p++)
                     {
                         //not used
                         wierzin[p].arg1 = (short)FparseXML.parsuj16(bufor, ref ibufor);
                         //point idx
-                        wierzin[p].point = (short)FparseXML.parsujr(bufor, ref ibufor);
+                        wierzin[p].point = (int)FparseXML.parsujr(bufor, ref ibufor);
                         //normal_idx
-                        wierzin[p].normal = (short)FparseXML.parsujr(bufor, ref ibufor);
+                        wierzin[p].normal = (int)FparseXML.parsujr(bufor, ref ibufor);
                         //not used
                         wierzin[p].arg2 = (short)FparseXML.parsuj16(bufor, ref ibufor);
                         //not used
                         wierzin[p].arg3 = (short)FparseXML.parsuj16(bufor, ref ibufor);
                         wierzin[p].material = (short)FparseXML.parsujr(bufor, ref ibufor);
                         //uv_point
-                        wierzin[p].uvpoint = (short)FparseXML.parsujr(bufor, ref ibufor);
+                        wierzin[p].uvpoint = (int)FparseXML.parsujr(bufor, ref ibufor);
                     }
 
                     //primitive
@@ -257,12 +258,12 @@ namespace WindowsFormsApplication10
         struct fvertex
         {
             public short arg1;
-            public short point;
-            public short normal;
+            public int point;
+            public int normal;
             public short arg2;
             public short arg3;
             public short material;
-            public short uvpoint;
+            public int uvpoint;
         }
     }
 }
