@@ -47,6 +47,7 @@ namespace WindowsFormsApplication10
            
             byte[] tab = new byte[naplik.Length];
             naplik.Read(tab, 0, tab.Length);
+            naplik.Close();
             MemoryStream s1 = new MemoryStream(tab, 16, tab.Length - 16);
             if (tab[7] == 0x46)
             {
@@ -63,10 +64,8 @@ namespace WindowsFormsApplication10
             else
             {
             }
-            naplik.Close();
 
-            WczytajACE(ref texture, tab);
-		    return true;
+		    return WczytajACE(ref texture, tab);
 	    }
         /// <summary>
         /// Copies input to output in chunks, then restores input to its starting position, so input

@@ -34,6 +34,7 @@ namespace WindowsFormsApplication10
             byte[] tab = new byte[naplik.Length];
 
             naplik.Read(tab, 0, tab.Length);
+            naplik.Close();
             // The first 16 bytes are a prefix. Byte 7 decides whether everything after it is zlib
             // data or plain data.
             MemoryStream s1 = new MemoryStream(tab, 16, tab.Length-16);
@@ -66,7 +67,6 @@ namespace WindowsFormsApplication10
                     size++;
                 }
             }
-            naplik.Close();
             pliko.Position = 0;
 
             tab = new byte[pliko.Length];

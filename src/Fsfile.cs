@@ -136,6 +136,7 @@ namespace WindowsFormsApplication10
             System.IO.FileStream czytaj = new System.IO.FileStream(sciezka + name, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             Byte[] buf = new Byte[czytaj.Length];
             czytaj.Read(buf, 0, buf.Length);
+            czytaj.Close();
             System.IO.MemoryStream odczytprzeslania = new System.IO.MemoryStream(buf, 16, buf.Length - 16);
             // Byte 7 equal to 70 marks the data after the 16-byte header as zlib; otherwise it is
             // copied as is. A file shorter than 16 bytes throws here.
@@ -159,7 +160,6 @@ namespace WindowsFormsApplication10
                 }
 
             }
-            czytaj.Close();
             dekomp.Position = 0;
             buf = new Byte[dekomp.Length];
             ilosc = dekomp.Read(buf, 0, buf.Length);
@@ -432,6 +432,7 @@ namespace WindowsFormsApplication10
             }
             Byte[] buf = new Byte[czytaj.Length];
             czytaj.Read(buf, 0, buf.Length);
+            czytaj.Close();
             System.IO.MemoryStream odczytprzeslania = new System.IO.MemoryStream(buf, 16, buf.Length - 16);
             if (buf[7] == 70)
             {
@@ -453,7 +454,6 @@ namespace WindowsFormsApplication10
                 }
 
             }
-            czytaj.Close();
             dekomp.Position = 0;
             buf = new Byte[dekomp.Length];
             ilosc = dekomp.Read(buf, 0, buf.Length);
@@ -539,7 +539,8 @@ namespace WindowsFormsApplication10
                     // Each texture goes into the next free TexLib slot. The counter moves only on
                     // success, so a failed load leaves its slot for the next one and marks the
                     // image -1.
-                    AceLib.LoadACE(ref TexLib.textures[TexLib.jesttextur], szukac);
+                    if (!AceLib.LoadACE(ref TexLib.textures[TexLib.jesttextur], szukac))
+                        throw new System.IO.InvalidDataException(szukac);
                 }
                 catch 
                 {
