@@ -72,7 +72,7 @@ namespace WindowsFormsApplication10
 
                 tekst.Write("g Box" + (stpoints) + "\n");
 
-                string imageNameWithoutSuffix = czesc.imagename.Substring(0, czesc.imagename.LastIndexOf('.'));
+                string imageNameWithoutSuffix = Path.ChangeExtension(czesc.imagename, null);
                 tekst.Write("usemtl \"" + imageNameWithoutSuffix + ".ace\"\n");
 
                 tekst.Write("\n");

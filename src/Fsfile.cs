@@ -738,10 +738,9 @@ namespace WindowsFormsApplication10
             string szukac = null;
             for (i = 0; i < ilosci; i++)
             {
-                // Image names must contain a dot; without one LastIndexOf returns -1 and Substring
-                // throws. The material is named after the image with its extension replaced by
+                // The material is named after the image with its extension, if any, replaced by
                 // .ace.
-                string imynd = image[i].name.Substring(0, image[i].name.LastIndexOf('.'));
+                string imynd = System.IO.Path.ChangeExtension(image[i].name, null);
                 szukac = sciezka + image[i].name;
                 Tex.Write("newmtl \"" + imynd + ".ace\"\n");
                 Tex.Write("Ka  0.6 0.6 0.6\n");
@@ -794,6 +793,7 @@ System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                 System.Runtime.InteropServices.Marshal.Copy(buf, 0, bmapdata.Scan0, buf.Length);
                 bmap.UnlockBits(bmapdata);
                 bmap.Save(sciezka + "/" + imynd, System.Drawing.Imaging.ImageFormat.Bmp);
+                bmap.Dispose();
 
             }
 
