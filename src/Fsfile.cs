@@ -152,11 +152,9 @@ namespace WindowsFormsApplication10
             else
             {
                 Console.WriteLine("plik nie skompresowany");
-                ilosc = 0;
                 while (eof != (teofil = odczytprzeslania.ReadByte()))
                 {
                     dekomp.WriteByte((byte)teofil);
-                    ilosc++;
                 }
 
             }
@@ -237,23 +235,23 @@ namespace WindowsFormsApplication10
             float thissize = 0;
             // Leaves the modelview moved by the whole consist, so callers need their own push/pop
             // around this.
-            foreach (Englist veturkus in plikie)
+            foreach (Englist pojazd in plikie)
             {
                 // Translations accumulate without a push, so each vehicle is placed from the
                 // previous one: half the previous length, plus half this one, plus a 0.15 gap.
                 // With sizez 20 then 18 the step is 19.15 along -Z. A previous size of exactly 0
                 // skips the step.
-                if (!(thissize == 0)) GL.Translate(0, 0, -((thissize + veturkus.plike.sizez) / 2 + 0.15));
+                if (thissize != 0) GL.Translate(0, 0, -((thissize + pojazd.plike.sizez) / 2 + 0.15));
                 GL.PushMatrix();
-                if (veturkus.flip == 1)
+                if (pojazd.flip == 1)
                 {
                     // The flip sits inside the push, so it turns only this vehicle and not the
                     // chain of offsets.
                     GL.Rotate(180, 0, 1, 0);
                 }
-                veturkus.plike.renderuj();                
+                pojazd.plike.renderuj();                
                 GL.PopMatrix();
-                thissize = veturkus.plike.sizez;
+                thissize = pojazd.plike.sizez;
             }
         }
     }
@@ -419,17 +417,8 @@ namespace WindowsFormsApplication10
             int eof = -1;
             int teofil;
             System.IO.MemoryStream dekomp = new System.IO.MemoryStream();
-            System.IO.FileStream czytaj;
-            try
-            {
-                czytaj = new System.IO.FileStream(name, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-            }
-            catch
-            {
-                // Open failures reach the caller; Fconfile.load catches them and drops the
-                // vehicle.
-                throw;
-            }
+            // Open failures reach the caller; Fconfile.load catches them and drops the vehicle.
+            System.IO.FileStream czytaj = new System.IO.FileStream(name, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             Byte[] buf = new Byte[czytaj.Length];
             czytaj.Read(buf, 0, buf.Length);
             czytaj.Close();
@@ -446,11 +435,9 @@ namespace WindowsFormsApplication10
             else
             {
                 Console.WriteLine("plik nie skompresowany");
-                ilosc = 0;
                 while (eof != (teofil = odczytprzeslania.ReadByte()))
                 {
                     dekomp.WriteByte((byte)teofil);
-                    ilosc++;
                 }
 
             }
@@ -557,22 +544,21 @@ namespace WindowsFormsApplication10
         }
         public override void renderuj()
         {
-            if (!(loaded == 1)) return;
-            int ilosc, xd, poziomlod, iloscs, mtx, ps;
-            float[] xm = new float[12];
+            if (loaded != 1) return;
+            int ilosc, iloscc, podobiekt, iloscs, mtx, ps;
             // Only distancelevel[0] is drawn.
             iloscs = distancelevel[0].iloscs;
-            for (poziomlod = 0; poziomlod < iloscs; poziomlod++)
+            for (podobiekt = 0; podobiekt < iloscs; podobiekt++)
             {
-                xd = distancelevel[0].subobiekty[poziomlod].iloscc;
+                iloscc = distancelevel[0].subobiekty[podobiekt].iloscc;
                 // -2 matches no real matrix index (-1 is the root), so the first part always sets
                 // its transform.
                 int matrixold = -2;
                 GL.PushMatrix();
-                for (int i = 0; i < xd; i++)
+                for (int i = 0; i < iloscc; i++)
                 {
-                    ilosc = distancelevel[0].subobiekty[poziomlod].czesci[i].iloscv;
-                    ps = distancelevel[0].subobiekty[poziomlod].czesci[i].prim_state_idx;
+                    ilosc = distancelevel[0].subobiekty[podobiekt].czesci[i].iloscv;
+                    ps = distancelevel[0].subobiekty[podobiekt].czesci[i].prim_state_idx;
                     int j = primstate[ps].vtx_state;
                     mtx = vtxstate[j].matrix;
                     // A texture of -1 draws the part untextured.
@@ -597,7 +583,7 @@ namespace WindowsFormsApplication10
                             GL.Disable(EnableCap.Blend);
                         }
                     }
-                    if (!(matrixold == mtx))
+                    if (matrixold != mtx)
                     {
                         matrixold = mtx;
                         // Pop then push returns to the sub-object's base matrix before the new
@@ -609,7 +595,7 @@ namespace WindowsFormsApplication10
                     // T2fN3fV3f with stride 0 needs wie to hold exactly tx, ty, nx, ny, nz, vx,
                     // vy, vz in this order, 32 bytes each; reordering or adding fields breaks
                     // drawing.
-                    GL.InterleavedArrays(InterleavedArrayFormat.T2fN3fV3f, 0, distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki);
+                    GL.InterleavedArrays(InterleavedArrayFormat.T2fN3fV3f, 0, distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki);
                     GL.DrawArrays(BeginMode.Triangles, 0, ilosc);
                 }
                 GL.PopMatrix();
@@ -622,16 +608,16 @@ namespace WindowsFormsApplication10
         /// </summary>
         private void matri(int matrix)
         {
-            Matrix4 uadupa;
+            Matrix4 przeksztalcenie;
             if (matrix == -1)
             {
                 // Every chain ends here. It negates X, so the model is drawn mirrored left-right;
                 // exportAsObj negates X for the same reason.
-                uadupa = new Matrix4(-1, 0, 0, 0,
+                przeksztalcenie = new Matrix4(-1, 0, 0, 0,
                                     0, 1, 0, 0,
                                      0, 0, 1, 0,
                                        0, 0, 0, 1);
-                GL.MultMatrix(ref uadupa);
+                GL.MultMatrix(ref przeksztalcenie);
             }
             else
             {
@@ -639,54 +625,53 @@ namespace WindowsFormsApplication10
                 matri(distancelevel[0].hierarchia[matrix]);
                 // param holds a 3x3 block by rows, then the translation in 9..11. The translation
                 // goes in the last row here, which OpenGL reads as the translation column.
-                uadupa = new Matrix4(macierz[matrix].param[0], macierz[matrix].param[1], macierz[matrix].param[2], 0,
+                przeksztalcenie = new Matrix4(macierz[matrix].param[0], macierz[matrix].param[1], macierz[matrix].param[2], 0,
                                     macierz[matrix].param[3], macierz[matrix].param[4], macierz[matrix].param[5], 0,
                                     macierz[matrix].param[6], macierz[matrix].param[7], macierz[matrix].param[8], 0,
                                      macierz[matrix].param[9], macierz[matrix].param[10], macierz[matrix].param[11], 1);
-                GL.MultMatrix(ref uadupa);
+                GL.MultMatrix(ref przeksztalcenie);
             }
         }
         public override void exportAsObj(ref List<Fobjfile.part> czesci)
         {
-            if (!(loaded == 1)) return;
-            int ilosc, xd, poziomlod, iloscs, mtx, ps;
+            if (loaded != 1) return;
+            int ilosc, iloscc, podobiekt, iloscs, mtx, ps;
             float w1, w2, w3, w4, w5, w6;
-            float[] xm = new float[12];
             iloscs = distancelevel[0].iloscs;
-            for (poziomlod = 0; poziomlod < iloscs; poziomlod++)
+            for (podobiekt = 0; podobiekt < iloscs; podobiekt++)
             {
-                xd = distancelevel[0].subobiekty[poziomlod].iloscc;
+                iloscc = distancelevel[0].subobiekty[podobiekt].iloscc;
 
-                for (int i = 0; i < xd; i++)
+                for (int i = 0; i < iloscc; i++)
                 {
 
-                    Fobjfile.part ptrr = new Fobjfile.part();
-                    ilosc = distancelevel[0].subobiekty[poziomlod].czesci[i].iloscv;
-                    ps = distancelevel[0].subobiekty[poziomlod].czesci[i].prim_state_idx;
+                    Fobjfile.part czesc = new Fobjfile.part();
+                    ilosc = distancelevel[0].subobiekty[podobiekt].czesci[i].iloscv;
+                    ps = distancelevel[0].subobiekty[podobiekt].czesci[i].prim_state_idx;
                     int j = primstate[ps].vtx_state;
 
-                    ptrr.iloscv = ilosc;
-                    ptrr.imagename = image[texture[primstate[ps].arg4].image].name;
+                    czesc.iloscv = ilosc;
+                    czesc.imagename = image[texture[primstate[ps].arg4].image].name;
 
-                    ptrr.vierzcholki = new Fobjfile.fpoint[ilosc];
-                    ptrr.normalne = new Fobjfile.fpoint[ilosc];
-                    ptrr.textury = new Fobjfile.fpoint[ilosc];
+                    czesc.vierzcholki = new Fobjfile.fpoint[ilosc];
+                    czesc.normalne = new Fobjfile.fpoint[ilosc];
+                    czesc.textury = new Fobjfile.fpoint[ilosc];
                     // Vertices are taken in groups of three, so iloscv must be a multiple of 3.
                     for (int k = 0; k < ilosc; )
                     {
                         for (int kk = 0; kk < 3; kk++)
                         {
-                            ptrr.vierzcholki[k] = new Fobjfile.fpoint();
-                            ptrr.normalne[k] = new Fobjfile.fpoint();
-                            ptrr.textury[k] = new Fobjfile.fpoint();
-                            w1 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].tx;
-                            w2 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].ty;
-                            ptrr.textury[k].x = w1;
+                            czesc.vierzcholki[k] = new Fobjfile.fpoint();
+                            czesc.normalne[k] = new Fobjfile.fpoint();
+                            czesc.textury[k] = new Fobjfile.fpoint();
+                            w1 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].tx;
+                            w2 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].ty;
+                            czesc.textury[k].x = w1;
                             // V is flipped for OBJ; a stored ty of 0.25 is written as -0.25.
-                            ptrr.textury[k].y = -w2;
-                            w1 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].nx;
-                            w2 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].ny;
-                            w3 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].nz;
+                            czesc.textury[k].y = -w2;
+                            w1 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].nx;
+                            w2 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].ny;
+                            w3 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].nz;
                             mtx = vtxstate[j].matrix;
                             // Same order as matri: own matrix first, then each parent up to -1.
                             // Normals use only the 3x3 block, without translation.
@@ -701,13 +686,13 @@ namespace WindowsFormsApplication10
                                 mtx = distancelevel[0].hierarchia[mtx];
                             }
                             // X is negated to match the root mirror in matri.
-                            ptrr.normalne[k].x = -w1;
-                            ptrr.normalne[k].y = w2;
-                            ptrr.normalne[k].z = w3;
+                            czesc.normalne[k].x = -w1;
+                            czesc.normalne[k].y = w2;
+                            czesc.normalne[k].z = w3;
 
-                            w1 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].vx;
-                            w2 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].vy;
-                            w3 = distancelevel[0].subobiekty[poziomlod].czesci[i].wierzcholki[k].vz;
+                            w1 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].vx;
+                            w2 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].vy;
+                            w3 = distancelevel[0].subobiekty[podobiekt].czesci[i].wierzcholki[k].vz;
                             mtx = vtxstate[j].matrix;
                             while (mtx != -1)
                             {
@@ -719,13 +704,13 @@ namespace WindowsFormsApplication10
                                 w3 = w6;
                                 mtx = distancelevel[0].hierarchia[mtx];
                             }
-                            ptrr.vierzcholki[k].x = -w1;
-                            ptrr.vierzcholki[k].y = w2;
-                            ptrr.vierzcholki[k].z = w3;
+                            czesc.vierzcholki[k].x = -w1;
+                            czesc.vierzcholki[k].y = w2;
+                            czesc.vierzcholki[k].z = w3;
                             k++;
                         }
                     }
-                    czesci.Add(ptrr);
+                    czesci.Add(czesc);
                 }
 
             }
@@ -733,35 +718,33 @@ namespace WindowsFormsApplication10
         public override void exportAsMtl(System.IO.StreamWriter Tex, string sciezka,bool exporttexture)
         {
 
-            if (!(loaded == 1)) return;
+            if (loaded != 1) return;
             int i;
-            string szukac = null;
             for (i = 0; i < ilosci; i++)
             {
                 // The material is named after the image with its extension, if any, replaced by
                 // .ace.
-                string imynd = System.IO.Path.ChangeExtension(image[i].name, null);
-                szukac = sciezka + image[i].name;
-                Tex.Write("newmtl \"" + imynd + ".ace\"\n");
+                string nazwaobrazu = System.IO.Path.ChangeExtension(image[i].name, null);
+                Tex.Write("newmtl \"" + nazwaobrazu + ".ace\"\n");
                 Tex.Write("Ka  0.6 0.6 0.6\n");
                 Tex.Write("Kd  0.6 0.6 0.6\n");
                 Tex.Write("Ks  0.9 0.9 0.9\n");
                 Tex.Write("d  1.0\n");
                 Tex.Write("Ns  0.0\n");
                 Tex.Write("illum 2\n");
-                imynd += ".bmp";
-                Tex.Write("map_Kd \"" + sciezka + "/" + imynd + "\"\n");
+                nazwaobrazu += ".bmp";
+                Tex.Write("map_Kd \"" + sciezka + "/" + nazwaobrazu + "\"\n");
                 Tex.Write("#\n\n");
                 if (!exporttexture || image[i].tex == -1)
                     continue;
                 // The BMP is written only when its resolved path stays inside sciezka, so a name
                 // leading out with .. gets a material entry but no file.
-                if (!lezyWFolderze(sciezka, sciezka + "/" + imynd))
+                if (!lezyWFolderze(sciezka, sciezka + "/" + nazwaobrazu))
                     continue;
                 byte[] buf = new byte[TexLib.textures[image[i].tex].width * TexLib.textures[image[i].tex].height * 3];
                 // Format24bppRgb stores bytes as blue, green, red, so channels are swapped. RGBA
                 // sources step 4 bytes and drop alpha.
-                if ((int)TexLib.textures[image[i].tex].type == (int)PixelInternalFormat.Rgba)
+                if (TexLib.textures[image[i].tex].type == PixelFormat.Rgba)
                 {
                     int q = 0;
                     for (int j = 0; j < buf.Length; j += 3,q+=4)
@@ -792,7 +775,7 @@ System.Drawing.Imaging.PixelFormat.Format24bppRgb);
  
                 System.Runtime.InteropServices.Marshal.Copy(buf, 0, bmapdata.Scan0, buf.Length);
                 bmap.UnlockBits(bmapdata);
-                bmap.Save(sciezka + "/" + imynd, System.Drawing.Imaging.ImageFormat.Bmp);
+                bmap.Save(sciezka + "/" + nazwaobrazu, System.Drawing.Imaging.ImageFormat.Bmp);
                 bmap.Dispose();
 
             }
