@@ -303,8 +303,8 @@ namespace WindowsFormsApplication10
             }
         }
         /// <summary>
-        /// vtx_state indexes vtxstate, arg4 indexes texture, and arg6 chooses alpha test or
-        /// blending.
+        /// vtx_state indexes vtxstate, tex_idx indexes texture, and alphatest chooses alpha test
+        /// or blending.
         /// </summary>
         public class primst
         {
@@ -312,9 +312,9 @@ namespace WindowsFormsApplication10
             public int arg1;
             public int arg2;
             public int arg3;
-            public int arg4;
+            public int tex_idx;
             public int arg5;
-            public int arg6;
+            public int alphatest;
             public int arg7;
             public int arg8;
             public primst()
@@ -562,17 +562,17 @@ namespace WindowsFormsApplication10
                     int j = primstate[ps].vtx_state;
                     mtx = vtxstate[j].matrix;
                     // A texture of -1 draws the part untextured.
-                    if (image[texture[primstate[ps].arg4].image].tex == -1)
+                    if (image[texture[primstate[ps].tex_idx].image].tex == -1)
                     {
                         GL.Disable(EnableCap.Texture2D);
                     }
                     else
                     {
                         GL.Enable(EnableCap.Texture2D);
-                        GL.BindTexture(TextureTarget.Texture2D, TexLib.textures[image[texture[primstate[ps].arg4].image].tex].tex[0]);
-                        // arg6 of 0 draws with blending and no alpha test; any other value uses
+                        GL.BindTexture(TextureTarget.Texture2D, TexLib.textures[image[texture[primstate[ps].tex_idx].image].tex].tex[0]);
+                        // alphatest of 0 draws with blending and no alpha test; any other value uses
                         // alpha test without blending.
-                        if (primstate[ps].arg6 == 0)
+                        if (primstate[ps].alphatest == 0)
                         {
                             GL.Disable(EnableCap.AlphaTest);
                             GL.Enable(EnableCap.Blend);
@@ -651,7 +651,7 @@ namespace WindowsFormsApplication10
                     int j = primstate[ps].vtx_state;
 
                     czesc.iloscv = ilosc;
-                    czesc.imagename = image[texture[primstate[ps].arg4].image].name;
+                    czesc.imagename = image[texture[primstate[ps].tex_idx].image].name;
 
                     czesc.vierzcholki = new Fobjfile.fpoint[ilosc];
                     czesc.normalne = new Fobjfile.fpoint[ilosc];

@@ -91,7 +91,7 @@ namespace WindowsFormsApplication10
             return ibufor;
         }
         /// <summary>
-        /// arg3 is the tex_idxs count and arg4 its first texture index.
+        /// arg3 is the tex_idxs count and tex_idx its first texture index.
         /// </summary>
         public static int odczytajprim_statesc(byte[] bufor, int ibufor, Fsfile pliks)
         {
@@ -106,11 +106,11 @@ namespace WindowsFormsApplication10
                 int idxs = tresc(bufor, t[p] + 8);
                 pliks.primstate[p].arg3 = BitConverter.ToInt32(bufor, idxs);
                 if (pliks.primstate[p].arg3 > 0)
-                    pliks.primstate[p].arg4 = BitConverter.ToInt32(bufor, idxs + 4);
+                    pliks.primstate[p].tex_idx = BitConverter.ToInt32(bufor, idxs + 4);
                 int r = koniec(bufor, t[p] + 8);
                 pliks.primstate[p].arg5 = (int)BitConverter.ToSingle(bufor, r);
                 pliks.primstate[p].vtx_state = BitConverter.ToInt32(bufor, r + 4);
-                pliks.primstate[p].arg6 = BitConverter.ToInt32(bufor, r + 8);
+                pliks.primstate[p].alphatest = BitConverter.ToInt32(bufor, r + 8);
                 pliks.primstate[p].arg7 = BitConverter.ToInt32(bufor, r + 12);
                 pliks.primstate[p].arg8 = BitConverter.ToInt32(bufor, r + 16);
             }

@@ -130,10 +130,10 @@ namespace WindowsFormsApplication10
                 pliks.primstate[p].arg1 = FparseXML.parsuj16(bufor, ref ibufor);
                 pliks.primstate[p].arg2 = (int)FparseXML.parsujr(bufor, ref ibufor);
                 pliks.primstate[p].arg3 = (int)FparseXML.parsujr(bufor, ref ibufor);
-                pliks.primstate[p].arg4 = (int)FparseXML.parsujr(bufor, ref ibufor);
+                pliks.primstate[p].tex_idx = (int)FparseXML.parsujr(bufor, ref ibufor);
                 pliks.primstate[p].arg5 = (int)FparseXML.parsujr(bufor, ref ibufor);
                 pliks.primstate[p].vtx_state = (int)FparseXML.parsujr(bufor, ref ibufor);
-                pliks.primstate[p].arg6 = (int)FparseXML.parsujr(bufor, ref ibufor);
+                pliks.primstate[p].alphatest = (int)FparseXML.parsujr(bufor, ref ibufor);
                 pliks.primstate[p].arg7 = (int)FparseXML.parsujr(bufor, ref ibufor);
                 pliks.primstate[p].arg8 = (int)FparseXML.parsujr(bufor, ref ibufor);
             }

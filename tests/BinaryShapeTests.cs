@@ -44,7 +44,7 @@ namespace WindowsFormsApplication10.Tests
             Assert.Equal(new[] { 0, 0, 1 }, sub.czesci.Take(sub.iloscc).Select(c => c.prim_state_idx));
             // Past the labels MAIN and PB: the matrix's translation and PB's alpha test mode.
             Assert.Equal(5, pliks.macierz[0].param[11]);
-            Assert.Equal(new[] { 1, 1 }, new[] { pliks.primstate[1].arg4, pliks.primstate[1].arg6 });
+            Assert.Equal(new[] { 1, 1 }, new[] { pliks.primstate[1].tex_idx, pliks.primstate[1].alphatest });
             Assert.Equal(-1, pliks.distancelevel[0].hierarchia[0]);
         }
     }
