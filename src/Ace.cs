@@ -10,15 +10,8 @@ namespace WindowsFormsApplication10
     /// </summary>
     public static class AceLib
     {
-        class ACEHeader //24
+        class ACE
         {
-            public byte[] Header = new byte[24];
-        }
-
-        class ACE //8
-        {
-            public byte[] header = new byte[8];
-
             public int bytesPerPixel;
             public int imageSize;
             public int Height;
@@ -28,7 +21,6 @@ namespace WindowsFormsApplication10
         /// <summary>
         /// This is shared static state, overwritten by every WczytajACE call.
         /// </summary>
-        static ACEHeader aceheader = new ACEHeader();
         static ACE ace = new ACE();
 
 
@@ -39,7 +31,6 @@ namespace WindowsFormsApplication10
 	    /// </summary>
 	    public static bool LoadACE(ref TexLib.Texture texture, string name)
 	    {
-		    int size;
             System.IO.MemoryStream pliko = new System.IO.MemoryStream();
             System.IO.FileStream naplik = null;
 		    try { naplik = new System.IO.FileStream(name,System.IO.FileMode.Open,System.IO.FileAccess.Read);}
@@ -51,18 +42,14 @@ namespace WindowsFormsApplication10
             MemoryStream s1 = new MemoryStream(tab, 16, tab.Length - 16);
             if (tab[7] == 0x46)
             {
-                size = 0;
-                zlib.ZOutputStream pliki3 = new zlib.ZOutputStream((Stream)pliko);
+                zlib.ZOutputStream pliki3 = new zlib.ZOutputStream(pliko);
                 AceLib.CopyStream(s1, pliki3);
                 pliki3.finish();
                 
                 tab = new byte[pliko.Length + 16];
                 pliko.Position = 0;
-                size = pliko.Read(tab, 16, (int)pliko.Length);
+                pliko.Read(tab, 16, (int)pliko.Length);
           
-            }
-            else
-            {
             }
 
 		    return WczytajACE(ref texture, tab);
@@ -271,8 +258,7 @@ namespace WindowsFormsApplication10
     {
         //compressed
 
-        int startpos = 0;
- 		startpos = 216;
+        int startpos = 216;
 	
 	int size=ace.Height;
 
