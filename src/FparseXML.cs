@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace WindowsFormsApplication10
 {
@@ -8,7 +7,6 @@ namespace WindowsFormsApplication10
         public static int szukajsekcji(string sh, byte[] bufor, int ibufor)
         {
             byte tbyte;
-            int licz = 0;
             int tryb = 0;
             int sekcja = 0;
             string str = null;
@@ -26,14 +24,12 @@ namespace WindowsFormsApplication10
                 {
                     tryb = 1;
                     str += (char)tbyte;
-                    licz++;
                 }
                 else
                 {
                     if (tryb == 1)
                     {
                         if (tbyte == '(') ibufor -= 2;
-                        licz = 0;
                         if (string.Equals(str, sh, StringComparison.OrdinalIgnoreCase))
                         {
                             do
@@ -57,7 +53,6 @@ namespace WindowsFormsApplication10
         public static int szukajsekcji(string sh1, string sh2, byte[] bufor, ref int ibufor)
         {
             byte tbyte;
-            int licz = 0;
             int tryb = 0;
             int sekcja = 0;
             string str = null;
@@ -76,7 +71,6 @@ namespace WindowsFormsApplication10
                 {
                     tryb = 1;
                     str += (char)tbyte;
-                    licz++;
                 }
                 else
                 {
@@ -84,7 +78,6 @@ namespace WindowsFormsApplication10
                     {
                         if (tbyte == '(')
                             ibufor = ibufor - 2;
-                        licz = 0;
                         if (string.Equals(str, sh1, StringComparison.OrdinalIgnoreCase))
                         {
                             do
@@ -119,7 +112,6 @@ namespace WindowsFormsApplication10
         public static int szukajsekcji(string[] sh, byte[] bufor, ref int ibufor)
         {
             byte tbyte;
-            int licz = 0;
             int tryb = 0;
             int sekcja = 0;
             string str = null;
@@ -139,7 +131,6 @@ namespace WindowsFormsApplication10
                 {
                     tryb = 1;
                     str += (char)tbyte;
-                    licz++;
                 }
                 else
                 {
@@ -147,7 +138,6 @@ namespace WindowsFormsApplication10
                     {
                         if (tbyte == '(')
                             ibufor = ibufor - 2;
-                        licz = 0;
                         for(i=0;i<sh.Length;i++)
                         {
                             if (string.Equals(str, sh[i], StringComparison.OrdinalIgnoreCase))
@@ -219,7 +209,7 @@ namespace WindowsFormsApplication10
         {
             byte tbyte = 0;
             int i;
-            //тчк liczby po przecinku
+            // liczby po przecinku
             float liczba, dr;
             int skalaprzec = 1;
             int ujemna = 0;
@@ -347,12 +337,9 @@ namespace WindowsFormsApplication10
         public static int sekcjap(byte[] bufor, ref int ibufor)
         {
             byte tbyte;
-            int licz = 0;
             int tryb = 0;
             int sekcja = 0;
             string str = null;
-            int w1;
-            char[] sh = { 'p', 'r', 'i', 'm', '_', 's', 't', 'a', 't', 'e', '_', 'i', 'd', 'x' };
 
             while (ibufor < bufor.Length)
             {
@@ -367,17 +354,14 @@ namespace WindowsFormsApplication10
                 {
                     tryb = 1;
                     str += (char)tbyte;
-                    licz++;
                 }
                 else
                 {
                     if (tryb == 1)
                     {
-                        licz = 0;
-                        if (System.Linq.Enumerable.SequenceEqual(str, sh))
+                        if (str == "prim_state_idx")
                         {
-                            w1 = (int)FparseXML.parsujr(bufor, ref ibufor);
-                            return w1;
+                            return (int)FparseXML.parsujr(bufor, ref ibufor);
                         }
                         else
                         {
