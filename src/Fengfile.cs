@@ -27,9 +27,7 @@ namespace WindowsFormsApplication10
             int endchar = -1;
             int tmpchar;
             System.IO.MemoryStream pliko = new System.IO.MemoryStream();
-            System.IO.FileStream naplik;
-            try { naplik = new System.IO.FileStream(sciezka + name, System.IO.FileMode.Open, System.IO.FileAccess.Read); }
-            catch { throw; }
+            System.IO.FileStream naplik = new System.IO.FileStream(sciezka + name, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 
             byte[] tab = new byte[naplik.Length];
 
@@ -58,13 +56,11 @@ namespace WindowsFormsApplication10
             else
             {
                 Console.WriteLine("plik nie skompresowany");
-                size = 0;
                 while (true)
                 {
                     tmpchar = s1.ReadByte();
                     if (endchar == tmpchar) break;
                     pliko.WriteByte((byte)tmpchar);
-                    size++;
                 }
             }
             pliko.Position = 0;

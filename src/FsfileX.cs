@@ -142,12 +142,11 @@ namespace WindowsFormsApplication10
         public static int odczytajlodd(byte[] bufor, ref int ibufor, Fsfile pliks)
         {
             string sekcja=null;
-            int i, j, kp, n, w1, m, k, w4, o, p;
+            int j, kp, n, w1, m, k, w4, o, p;
             int licz = 0;
             int r, w2, w;
             fvertex[] wierzin;
 
-            i = 0;
             sekcja = "lod_control";
             ibufor = FparseXML.szukajsekcji(sekcja, bufor, ibufor);
             sekcja = "distance_levels";
@@ -181,7 +180,7 @@ namespace WindowsFormsApplication10
                     pliks.distancelevel[k].subobiekty[j] = new Fsfile.sub();
                     sekcja = "sub_object";
                     ibufor = FparseXML.szukajsekcji(sekcja, bufor, ibufor);
-                    // veritices
+                    // vertices
                     sekcja = "vertices";
                     ibufor = FparseXML.szukajsekcji(sekcja, bufor, ibufor);
                     w4 = (int)FparseXML.parsujr(bufor, ref ibufor);
