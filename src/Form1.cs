@@ -10,7 +10,6 @@ namespace WindowsFormsApplication10
     public partial class Form1 : Form
     {
         private Timer renderTimer = new Timer();
-        private Fsfile pliks = new Fsfile();
         private int ipliks = 0;
         private Fengfile plike = new Fengfile();
         private Fconfile plikc = new Fconfile();
@@ -97,10 +96,10 @@ namespace WindowsFormsApplication10
             if (folderView1.SelectedNode == null || fileView1.SelectedItem == null)
                 return;
             string sciezka = folderView1.SelectedNode.FullPath;
-            FileInfo aaa = (FileInfo)fileView1.SelectedItem;
-            string nazwaf = aaa.Name;
-            Console.WriteLine(aaa.Extension);
-            if (aaa.Extension == ".s")
+            FileInfo plik = (FileInfo)fileView1.SelectedItem;
+            string nazwaf = plik.Name;
+            Console.WriteLine(plik.Extension);
+            if (plik.Extension == ".s")
             {
                 TexLib.jesttextur = 0;
                 SfileLib.reset();
@@ -109,7 +108,7 @@ namespace WindowsFormsApplication10
                 TexLib.GLTextures();
                 aktualnyo = SfileLib.sfiles[ipliks];
             }
-            if (aaa.Extension == ".eng" || aaa.Extension == ".wag")
+            if (plik.Extension == ".eng" || plik.Extension == ".wag")
             {
                 plike = new Fengfile();
                 TexLib.jesttextur = 0;
@@ -122,7 +121,7 @@ namespace WindowsFormsApplication10
                 plike.loaded = 1;
                 aktualnyo = plike;
             }
-            if (aaa.Extension == ".con")
+            if (plik.Extension == ".con")
             {
                 plikc = new Fconfile();
                 TexLib.jesttextur = 0;
@@ -185,7 +184,6 @@ namespace WindowsFormsApplication10
             if (path.ShowDialog() == DialogResult.OK)
             {
                 string dir = path.SelectedPath;
-                DirectoryInfo rootdir = new DirectoryInfo(dir);
 
                 folderView1.inicjuj(dir);
             }
