@@ -35,7 +35,7 @@ namespace WindowsFormsApplication10
                 GL.TexImage2D<byte>(TextureTarget.Texture2D,0, (PixelInternalFormat)textures[i].type, textures[i].width,
                     textures[i].height, 0, textures[i].type, PixelType.UnsignedByte, textures[i].imageData);
                 GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Linear);
-                GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMagFilter.Linear);
+                GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Linear);
 
             }
             return 0;
