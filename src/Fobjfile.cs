@@ -81,8 +81,8 @@ namespace WindowsFormsApplication10
                 {
                     tekst.Write("f" + " {0:G6}/{0:G6}/{0:G6} {1:G6}/{1:G6}/{1:G6} {2:G6}/{2:G6}/{2:G6}\n",
                     i + stpoints,
-                     i + 2 + stpoints-1,
-                    i + 3 + stpoints-1);
+                     i + 1 + stpoints,
+                    i + 2 + stpoints);
                 }
                 tekst.Write("\n");
 
