@@ -19,7 +19,7 @@ namespace WindowsFormsApplication10
         /// position.
         /// </summary>
         int starex, starey;
-        int jestcontrol;
+        int jestspacja;
         public float akto = 0.0f;
         public float aktwx = 0.0f;
         public float aktwy = 0.0f;
@@ -100,8 +100,8 @@ namespace WindowsFormsApplication10
             // A zero height, as when the window is minimized, would divide by zero, so the width
             // alone is used as the ratio.
             if (cy == 0)
-                aspect_ratio = (double)w;
-            else aspect_ratio = (double)w / (double)h;
+                aspect_ratio = w;
+            else aspect_ratio = (double)w / h;
             GL.Viewport(0, 0, w, h);
             GL.MatrixMode(MatrixMode.Projection);
             GL.LoadIdentity();
@@ -160,18 +160,18 @@ namespace WindowsFormsApplication10
         {
             // Holding Space switches W and S from forward and back to up and down, until KeyUp
             // sees Space released.
-            if (e.KeyCode == Keys.Space) jestcontrol = 1;
+            if (e.KeyCode == Keys.Space) jestspacja = 1;
             switch (e.KeyCode)
             {
 
                 case Keys.A: this.moveLeft(); break;
                 case Keys.D: this.moveRight(); break;
                 case Keys.W:
-                    if (jestcontrol == 1) this.moveUp(); else
+                    if (jestspacja == 1) this.moveUp(); else
                         this.moveForward();
                     break;
                 case Keys.S:
-                    if (jestcontrol == 1) this.moveDown(); else
+                    if (jestspacja == 1) this.moveDown(); else
                         this.moveBackward();
                     break;
 
@@ -180,7 +180,7 @@ namespace WindowsFormsApplication10
 
         public override void KeyUp(KeyEventArgs e)
         {
-                  if (e.KeyCode == Keys.Space) jestcontrol = 0;
+                  if (e.KeyCode == Keys.Space) jestspacja = 0;
           }
 
         public override void MouseMove(MouseEventArgs e)
